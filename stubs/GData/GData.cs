@@ -68,14 +68,13 @@ namespace Google.GData.Spreadsheets
         public List<WorksheetEntry> Entries = new List<WorksheetEntry>();
     }
 
-    public class ListFeed(string path)
+    public class ListFeed(string path, string[] names)
     {
         public List<ListEntry> Entries = new List<ListEntry>();
 
         // Appends a row, each value in the column that its LocalName names
         public void Insert(ListEntry entry)
         {
-            string[] names = File.ReadAllLines(path)[0].Split('\t');
             string[] cells = new string[names.Length];
             foreach (ListEntry.Custom element in entry.Elements)
             {
@@ -117,9 +116,9 @@ namespace Google.GData.Spreadsheets
 
         public ListFeed Query(ListQuery query)
         {
-            ListFeed feed = new ListFeed(query.Uri);
             string[] lines = File.ReadAllLines(query.Uri);
             string[] names = lines[0].Split('\t');
+            ListFeed feed = new ListFeed(query.Uri, names);
             for (int i = 1; i < lines.Length; i++)
             {
                 string[] cells = lines[i].Split('\t');
