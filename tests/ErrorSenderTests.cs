@@ -7,16 +7,22 @@ using Xunit;
 // One class, so that no two ErrorSenders run at once
 public class ErrorSenderTests
 {
-    // Starts ErrorSender as users do, in a new folder holding the log, on a copy of the sample sheet
-    static string Run(string log, string spreadsheets = "spreadsheets")
+    static int exitCode;
+
+    // Starts ErrorSender as users do, in a new folder holding the log, on a copy of the sample sheet,
+    // which change may alter first
+    static string Run(string log, string spreadsheets = "spreadsheets", Action<string> change = null)
     {
         string folder = Directory.CreateTempSubdirectory().FullName;
         Directory.CreateDirectory(Path.Combine(folder, "spreadsheets/DefenseData"));
         File.Copy(Path.Combine(AppContext.BaseDirectory, "ErrorLog.tsv"), Path.Combine(folder, "spreadsheets/DefenseData/ErrorLog.tsv"));
         File.WriteAllText(Path.Combine(folder, "ErrorLog.txt"), log);
+        change?.Invoke(Path.Combine(folder, "spreadsheets/DefenseData/ErrorLog.tsv"));
         ProcessStartInfo start = new ProcessStartInfo(Path.Combine(AppContext.BaseDirectory, "ErrorSender")) { WorkingDirectory = folder };
         start.Environment["GDATA_SPREADSHEETS"] = Path.Combine(folder, spreadsheets);
-        Process.Start(start).WaitForExit();
+        Process process = Process.Start(start);
+        process.WaitForExit();
+        exitCode = process.ExitCode;
         return folder;
     }
 
@@ -56,5 +62,18 @@ public class ErrorSenderTests
 
         Assert.True(File.Exists(Path.Combine(folder, "ErrorLog.txt")));
         Assert.Equal(2, Rows(folder).Length);
+    }
+
+    [Fact]
+    public void KeepsLogWhenRowCannotBeWritten()
+    {
+        // A renamed worksheet ends the run as any failure locating the sheet does
+        string folder = Run("first\n", change: sheet => File.Move(sheet, sheet.Replace("ErrorLog.tsv", "Errors.tsv")));
+        Assert.Equal(0, exitCode);
+        Assert.True(File.Exists(Path.Combine(folder, "ErrorLog.txt")));
+
+        // A sheet with no row to take the column names from fails the insert
+        folder = Run("first\n", change: sheet => File.WriteAllLines(sheet, File.ReadAllLines(sheet).Take(1)));
+        Assert.True(File.Exists(Path.Combine(folder, "ErrorLog.txt")));
     }
 }

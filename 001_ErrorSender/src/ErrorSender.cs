@@ -60,7 +60,7 @@ namespace ErrorSender
          }
 
        /// <summary>
-       /// Leaves targetWorksheet null when no title matches, which makes InsertRow throw.
+       /// Throws when no title matches.
        /// </summary>
        public void SetTargetWorksheet(string title)
        {
@@ -72,6 +72,10 @@ namespace ErrorSender
                    targetWorksheet = we;
                    break;
                }
+           }
+           if (targetWorksheet == null)
+           {
+               throw new InvalidOperationException("No worksheet " + title);
            }
        }
 
@@ -166,11 +170,11 @@ namespace ErrorSender
                 }
                 sr.Close();
 
-                // The log is deleted before the row is inserted, so an insert failure loses its
+                // The log is deleted only once the row is inserted, so an insert failure keeps its
                 // lines.
-                File.Delete("ErrorLog.txt");
-
                 reporter.InsertRow(values.ToArray());
+
+                File.Delete("ErrorLog.txt");
             }
         }
 
