@@ -92,7 +92,7 @@ namespace ErrorSender
 
             // The first existing row supplies the column local names; an empty sheet makes this
             // throw, so the sheet must already hold at least one row.
-            ListEntry insertedRow =
+            ListEntry firstRow =
             listFeed.Entries[0] as ListEntry;
 
             ListEntry newEntry = new ListEntry();
@@ -101,19 +101,19 @@ namespace ErrorSender
             for (int i = 0; i < values.Length && i < 42; i++)
             {
                 ListEntry.Custom value = new ListEntry.Custom();
-                value.LocalName = insertedRow.Elements[i].LocalName;
+                value.LocalName = firstRow.Elements[i].LocalName;
                 value.Value = values[i];
 
                 newEntry.Elements.Add(value);
             }
 
 
-            ListEntry.Custom keta = new ListEntry.Custom();
+            ListEntry.Custom lineCount = new ListEntry.Custom();
             // Column 42 always holds the full line count, not the written count: for 100 lines it
             // records "100" though only 42 cells were filled.
-            keta.LocalName = insertedRow.Elements[42].LocalName;
-            keta.Value = values.Length.ToString();
-            newEntry.Elements.Add(keta);
+            lineCount.LocalName = firstRow.Elements[42].LocalName;
+            lineCount.Value = values.Length.ToString();
+            newEntry.Elements.Add(lineCount);
 
             listFeed.Insert(newEntry);
         }
@@ -125,9 +125,7 @@ namespace ErrorSender
 
         static void Main(string[] args)
         {
-            bool doubleCheck = DoublePlayCHK();
-
-            if (doubleCheck)
+            if (IsAlreadyRunning())
             {
                 return;
             }
@@ -178,7 +176,7 @@ namespace ErrorSender
             }
         }
 
-        private static bool DoublePlayCHK()
+        private static bool IsAlreadyRunning()
         {
             try
             {
