@@ -14,10 +14,11 @@ public class ErrorSenderTests
     static string Run(string log, string spreadsheets = "spreadsheets", Action<string> change = null)
     {
         string folder = Directory.CreateTempSubdirectory().FullName;
-        Directory.CreateDirectory(Path.Combine(folder, "spreadsheets/DefenseData"));
-        File.Copy(Path.Combine(AppContext.BaseDirectory, "ErrorLog.tsv"), Path.Combine(folder, "spreadsheets/DefenseData/ErrorLog.tsv"));
+        string sheet = Path.Combine(folder, "spreadsheets/DefenseData/ErrorLog.tsv");
+        Directory.CreateDirectory(Path.GetDirectoryName(sheet));
+        File.Copy(Path.Combine(AppContext.BaseDirectory, "ErrorLog.tsv"), sheet);
         File.WriteAllText(Path.Combine(folder, "ErrorLog.txt"), log);
-        change?.Invoke(Path.Combine(folder, "spreadsheets/DefenseData/ErrorLog.tsv"));
+        change?.Invoke(sheet);
         ProcessStartInfo start = new ProcessStartInfo(Path.Combine(AppContext.BaseDirectory, "ErrorSender")) { WorkingDirectory = folder };
         start.Environment["GDATA_SPREADSHEETS"] = Path.Combine(folder, spreadsheets);
         Process process = Process.Start(start);
